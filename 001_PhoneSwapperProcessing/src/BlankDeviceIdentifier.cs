@@ -1,0 +1,12 @@
+using PhoneSwapper.DataObjects;
+
+namespace PhoneSwapper.Processing
+{
+    public class BlankDeviceIdentifier : IDeviceIdentifier
+    {
+        public string GetDeviceID()
+        {
+            return "-1";
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using PhoneSwapper.DataObjects;
+
+namespace PhoneSwapper.Processing
+{
+    public class DefaultDeviceIdentifier : IDeviceIdentifier
+    {
+        public string GetDeviceID()
+        {
+            return string.Empty;
+        }
+    }
+}

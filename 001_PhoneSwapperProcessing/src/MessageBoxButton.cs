@@ -1,0 +1,15 @@
+namespace PhoneSwapper.Processing
+{
+  /// <summary>
+  /// None means the box shows no buttons.
+  /// </summary>
+  public enum MessageBoxButton
+  {
+    OK,
+    OKCancel,
+    YesNo,
+    YesNoCancel,
+    None
+
+  }
+}
