@@ -1,6 +1,5 @@
 using System;
 using Android.App;
-using Android.Util;
 using Sphere10.Framework;
 
 namespace PhoneSwapper.Processing

@@ -22,13 +22,13 @@ namespace PhoneSwapper.Processing
 		/// </summary>
 		readonly Queue<AddressBookCommand> _unsavedOperations;
 
-		public AndroidAddressBookDataSource(Android.App.Activity activity)
+		public AndroidAddressBookDataSource(global::Android.App.Activity activity)
 		{
 			Activity = activity;
 			_unsavedOperations = new Queue<AddressBookCommand>();
 		}
 
-		protected Android.App.Activity Activity { get; set; }
+		protected global::Android.App.Activity Activity { get; set; }
 
 #region Queries
 

@@ -5,7 +5,6 @@ using System;
 using System.Threading.Tasks;
 using System.Net.NetworkInformation;
 using Sphere10.Framework;
-using Sphere10.Framework.Web;
 using System.Net.Http;
 using Tools;
 using System.Globalization;

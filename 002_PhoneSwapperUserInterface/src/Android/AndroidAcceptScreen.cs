@@ -78,7 +78,7 @@ namespace PhoneSwapper.UserInterface.Android {
                 // earlier screen; a missing entry or a non-string value becomes null here.
                 var pin = application.PropertyBag["PIN"] as string;
                 var filename = application.PropertyBag["FILENAME"] as string;
-                acceptScreen.SetPayload(DataObjects.SyncronizationItemType.Contacts, filename, pin);
+                acceptScreen.SetPayload(DataObjects.SyncronizationItemType.AddressBook, filename, pin);
             } catch (Exception ex) {
                 TinyIoCContainer.Current.Resolve<IScreenNavigator>().ShowError("Something's happened", ex.ToDisplayString());
             }

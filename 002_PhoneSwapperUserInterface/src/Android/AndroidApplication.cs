@@ -1,9 +1,7 @@
 using System;
 using Android.App;
-using Android.Util;
 using Android.Content;
 using Android.Runtime;
-using Android.Graphics;
 using Android.Webkit;
 using Android.Net;
 using Android.OS;

@@ -26,7 +26,7 @@ namespace PhoneSwapper.UserInterface.Android {
         protected override void OnCreate(Bundle bundle) {
             try {
                 base.OnCreate(bundle);
-                SetContentView(Resource.Layout.HowThisWorks);
+                SetContentView(Resource.Layout.AndroidHowThisWorksScreen);
                 // The shared presenter receives this activity as its view only after the layout is
                 // set, so its view lookups find the inflated controls.
                 TinyIoCContainer.Current.Resolve<HowThisWorksScreen>().SetView(this);
@@ -54,7 +54,7 @@ namespace PhoneSwapper.UserInterface.Android {
         /// WelcomeText view.
         /// </summary>
         public void SetWelcomeText(string url) {
-            var welcomeText = FindViewById<WebView>(Resource.Id.WelcomeText);
+            var welcomeText = FindViewById<WebView>(Resource.Id.AndroidWebView);
             if (welcomeText != null)
                 welcomeText.LoadUrl(url);
         }

@@ -22,30 +22,30 @@ namespace PhoneSwapper.UserInterface.Android {
         }
 
         public void Restart() {
-            PushActivity(typeof(AndroidStartupScreen), AnimationType.FadeInFadeOut, false);
+            PushActivity(typeof(AndroidStartupScreen), AnimationType.Fade, false);
         }
 
         public void PushWelcomeScreen() {
-            PushScreen<WelcomeScreen.IPlatformImplementation>(AnimationType.SlideRL);
+            PushScreen<WelcomeScreen.IPlatformImplementation>(AnimationType.Forward);
         }
 
         public void PushSyncAddressBookScreen() {
-            PushScreen<AddressBookSyncScreen.IPlatformImplementation>(AnimationType.SlideRL);
+            PushScreen<AddressBookSyncScreen.IPlatformImplementation>(AnimationType.Forward);
         }
 
         public void PushHowThisWorksScreen() {
-            PushScreen<HowThisWorksScreen.IPlatformImplementation>(AnimationType.SlideRL);
+            PushScreen<HowThisWorksScreen.IPlatformImplementation>(AnimationType.Forward);
         }
 
         public void PushUploadSuccessScreen(string pin) {
             // Screens are started by type rather than constructed, so values reach them through
             // the shared property bag. This overwrites any earlier PIN.
             _context.PropertyBag["PIN"] = pin;
-            PushScreen<UploadSuccessScreen.IPlatformImplementation>(AnimationType.SlideRL);
+            PushScreen<UploadSuccessScreen.IPlatformImplementation>(AnimationType.Forward);
         }
 
         public void PushDownloadScreen() {
-            PushScreen<DownloadScreen.IPlatformImplementation>(AnimationType.SlideRL);
+            PushScreen<DownloadScreen.IPlatformImplementation>(AnimationType.Forward);
         }
 
         /// <summary>
@@ -54,16 +54,16 @@ namespace PhoneSwapper.UserInterface.Android {
         public void PushAcceptScreen(SyncronizationItemType itemType, string fileName, string pin) {
             _context.PropertyBag["FILENAME"] = fileName;
             _context.PropertyBag["PIN"] = pin;
-            PushScreen<AcceptScreen.IPlatformImplementation>(AnimationType.SlideRL);
+            PushScreen<AcceptScreen.IPlatformImplementation>(AnimationType.Forward);
         }
 
         public void PushDownloadSuccessScreen() {
-            PushScreen<DownloadSuccessScreen.IPlatformImplementation>(AnimationType.SlideRL);
+            PushScreen<DownloadSuccessScreen.IPlatformImplementation>(AnimationType.Forward);
         }
 
         public void PopScreen() {
             try {
-                _context.NavigationController.PopActivity(AnimationType.SlideLR);
+                _context.NavigationController.PopActivity(AnimationType.Backward);
             } catch (Exception ex) {
                 SystemLog.Exception(ex);
                 MessageBox.ShowError(_context.CurrentActivity, "Unexpected Error", ex.ToDisplayString());
@@ -72,7 +72,7 @@ namespace PhoneSwapper.UserInterface.Android {
 
         public void PopAll() {
             try {
-                _context.NavigationController.PopToFirst(AnimationType.FadeInFadeOut);
+                _context.NavigationController.PopToFirst(AnimationType.Fade);
             } catch (Exception ex) {
                 SystemLog.Exception(ex);
                 MessageBox.ShowError(_context.CurrentActivity, "Unexpected Error", ex.ToDisplayString());
@@ -83,11 +83,11 @@ namespace PhoneSwapper.UserInterface.Android {
         /// Only Yes gives true; any other result counts as No.
         /// </summary>
         public async Task<bool> AskYN(string question, string title = null) {
-            return (await MessageBox.Show(_context.CurrentActivity, MessageBoxType.Confirmation, question: question, title: title, buttons: MessageBoxButton.YesNo)) == MessageBoxResult.Yes;
+            return (await MessageBox.Show(_context.CurrentActivity, MessageBoxType.Info, question, title, MessageBoxButton.YesNo)) == MessageBoxResult.Yes;
         }
 
         public async Task ShowPermanentError(string title, string error) {
-            await MessageBox.Show(_context.CurrentActivity, MessageBoxType.Stop, question: error, title: title, buttons: MessageBoxButton.OK);
+            await MessageBox.Show(_context.CurrentActivity, MessageBoxType.Alert, error, title, MessageBoxButton.OK);
         }
 
         /// <summary>

@@ -1,0 +1,48 @@
+// Stand-in for the Sphere10 libraries' generated Android resource ids, which the app's Resource.Designer.cs updates.
+namespace Sphere10.Android {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
+    public class Resource {
+        static Resource() {
+            global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+        }
+
+        public class String {
+            // aapt resource value: 0x7f030001
+            public static int ApplicationName = 2130837505;
+
+            // aapt resource value: 0x7f030000
+            public static int Hello = 2130837504;
+
+            static String() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+
+            private String() {
+            }
+        }
+    }
+}
+
+namespace Sphere10.Framework.Android {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
+    public class Resource {
+        static Resource() {
+            global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+        }
+
+        public class String {
+            // aapt resource value: 0x7f030001
+            public static int ApplicationName = 2130837505;
+
+            // aapt resource value: 0x7f030000
+            public static int Hello = 2130837504;
+
+            static String() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+
+            private String() {
+            }
+        }
+    }
+}
