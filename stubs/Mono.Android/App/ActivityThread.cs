@@ -87,6 +87,7 @@ namespace Android.App {
         // As Android starts an app: its [Application] class, then the MainLauncher activity.
         internal static void Launch(Assembly assembly) {
             AppAssembly = assembly;
+            ContentResolver.CreateDatabase();
             ResourceIdManager.UpdateIdValues();
             var types = assembly.GetTypes();
             _launcherActivity = types.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)

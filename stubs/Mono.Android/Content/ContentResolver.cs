@@ -111,6 +111,11 @@ FROM raw_contacts r LEFT JOIN data d ON d.raw_contact_id = r._id;";
             }
         }
 
+        // The contacts provider is part of the phone: its database is there once the phone runs an app.
+        internal static void CreateDatabase() {
+            new ContentResolver().Open().Dispose();
+        }
+
         SqliteConnection Open() {
             Directory.CreateDirectory(Path.GetDirectoryName(_databasePath));
             // No pooling: nothing holds the file open between calls, so a test may delete the phone's storage.
