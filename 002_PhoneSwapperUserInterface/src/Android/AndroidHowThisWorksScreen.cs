@@ -51,7 +51,7 @@ namespace PhoneSwapper.UserInterface.Android {
 
         /// <summary>
         /// The parameter is loaded as a URL into the web view; nothing happens if the layout has no
-        /// WelcomeText view.
+        /// AndroidWebView view.
         /// </summary>
         public void SetWelcomeText(string url) {
             var welcomeText = FindViewById<WebView>(Resource.Id.AndroidWebView);
