@@ -19,13 +19,9 @@ namespace PhoneSwapper.Tests {
             _storage = TestSupport.FreshPhone();
         }
 
-        static IAddressBookSyncronizer Syncronizer() {
-            return new AndroidAddressBookSyncronizer(new AndroidAddressBookDataSource(new Activity()));
-        }
-
         static async Task<Contact[]> WriteAndRead(params Contact[] contacts) {
-            await Syncronizer().SyncronizeAddressBookAsync(new AddressBook { Contacts = contacts });
-            return (await Syncronizer().GetAddressBookAsync()).Contacts;
+            await TestSupport.PhoneSyncronizer().SyncronizeAddressBookAsync(new AddressBook { Contacts = contacts });
+            return (await TestSupport.PhoneSyncronizer().GetAddressBookAsync()).Contacts;
         }
 
         // Runs SQL on the phone's contacts database (?1, ?2... take the args).
@@ -71,7 +67,7 @@ namespace PhoneSwapper.Tests {
 
             // Android's aggregator joins Charles's raw contact to Ada's contact: they read back as one.
             Sql("UPDATE raw_contacts SET contact_id = (SELECT contact_id FROM raw_contacts WHERE _id = ?1) WHERE _id = ?2", a.ID, c2.ID);
-            var merged = Assert.Single((await Syncronizer().GetAddressBookAsync()).Contacts);
+            var merged = Assert.Single((await TestSupport.PhoneSyncronizer().GetAddressBookAsync()).Contacts);
             Assert.Equal("Ada Lovelace", merged.FirstName + " " + merged.LastName);
             Assert.Equal(new[] { "555-0100", "555-0101", "555-0200" }, merged.PhoneNumbers.Select(p => p.Number).OrderBy(n => n));
         }
@@ -95,7 +91,7 @@ namespace PhoneSwapper.Tests {
 
         [Fact]
         public async Task AnEmptyPhoneHasNoContacts() {
-            Assert.Empty((await Syncronizer().GetAddressBookAsync()).Contacts);
+            Assert.Empty((await TestSupport.PhoneSyncronizer().GetAddressBookAsync()).Contacts);
         }
 
         // Each kind: the types written, the type (and label) stored on the phone, the type (and label) read back.

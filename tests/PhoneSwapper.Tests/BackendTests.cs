@@ -47,7 +47,7 @@ namespace PhoneSwapper.Tests {
         [Fact]
         public async Task AnUploadedAddressBookIsListedAndDownloadedOnlyByItsUser() {
             var users = new DefaultUserManager(new DefaultPinGenerator());
-            var sync = new DefaultSyncronizationManager(new AndroidAddressBookSyncronizer(new AndroidAddressBookDataSource(new Activity())), new NoOpProgressLogger());
+            var sync = TestSupport.SyncronizationManager();
             await users.GenerateUser();
             var userId = ParseUser.CurrentUser.ObjectId;
             var book = new AddressBook { Contacts = new[] { new Contact { FirstName = "Grace", PhoneNumbers = new[] { new ContactPhoneNumber { Number = "555-0300" } } } } };

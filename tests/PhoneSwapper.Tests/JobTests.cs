@@ -281,8 +281,7 @@ namespace PhoneSwapper.Tests {
         }
 
         static void SavePhoneContacts(params Contact[] contacts) {
-            new AndroidAddressBookSyncronizer(new AndroidAddressBookDataSource(new Android.App.Activity()))
-                .SyncronizeAddressBookAsync(new AddressBook { Contacts = contacts }).Wait();
+            TestSupport.PhoneSyncronizer().SyncronizeAddressBookAsync(new AddressBook { Contacts = contacts }).Wait();
         }
 
         static Contact[] PhoneContacts() {
@@ -295,7 +294,7 @@ namespace PhoneSwapper.Tests {
             var users = new DefaultUserManager(new DefaultPinGenerator());
             var pin = await users.GenerateUser();
             if (contacts.Any())
-                await Manager().UploadSyncronizationItem(new AddressBook { Contacts = contacts });
+                await TestSupport.SyncronizationManager().UploadSyncronizationItem(new AddressBook { Contacts = contacts });
             users.LogOff();
             return pin;
         }
@@ -303,16 +302,11 @@ namespace PhoneSwapper.Tests {
         static async Task<AddressBook> DownloadAs(string pin) {
             await new DefaultUserManager(new DefaultPinGenerator()).Logon(pin);
             try {
-                var manager = Manager();
+                var manager = TestSupport.SyncronizationManager();
                 return (AddressBook)await manager.DownloadSyncronizationItem((await manager.GetAvailableSyncronizationItems()).Single());
             } finally {
                 ParseUser.LogOut();
             }
-        }
-
-        static DefaultSyncronizationManager Manager() {
-            return new DefaultSyncronizationManager(
-                new AndroidAddressBookSyncronizer(new AndroidAddressBookDataSource(new Android.App.Activity())), new NoOpProgressLogger());
         }
 
         static object ParseDate(DateTime utc) {

@@ -25,6 +25,15 @@ namespace PhoneSwapper.Tests {
             return storage;
         }
 
+        // The phone's address book and the sync manager over it, joined as IoCRegister joins them.
+        public static AndroidAddressBookSyncronizer PhoneSyncronizer() {
+            return new AndroidAddressBookSyncronizer(new AndroidAddressBookDataSource(new Android.App.Activity()));
+        }
+
+        public static DefaultSyncronizationManager SyncronizationManager() {
+            return new DefaultSyncronizationManager(PhoneSyncronizer(), new NoOpProgressLogger());
+        }
+
         public static Task InitializeParse() {
             return new AndroidParseInitializer().InitializeParse();
         }
