@@ -90,8 +90,11 @@ namespace PhoneSwapper.Processing
 			var where = String.Format("{0} = ?", ContactsContract.Data.InterfaceConsts.Data1);
 			using (var cursor = Activity.ContentResolver.Query(ContactsContract.RawContactsEntity.ContentUri, null, where, new[] { name }, null)) {
 				// Unlike GetAllContacts, this query does not filter out deleted raw contacts.
+				if (cursor.Count == 0)
+					return Enumerable.Empty<Contact>();
 				cursor.MoveToFirst();
-				return FromAndroidContacts(cursor);
+				// The matching rows only name the raw contacts; each is then read with all its rows.
+				return FromAndroidContacts(cursor).Select(c => c.ID).Distinct().Select(GetContactByID).ToList();
 			}
 		}
 
@@ -371,6 +374,8 @@ namespace PhoneSwapper.Processing
             
             var typeKind = ToAndroidEmailType(email);
             builder = builder.WithValue(ContactsContract.CommonDataKinds.Email.InterfaceConsts.Type, (int)typeKind);
+            if (typeKind == EmailDataKind.Custom)
+                builder = builder.WithValue(ContactsContract.CommonDataKinds.Email.InterfaceConsts.InterfaceConsts_Label, email.Name);
             return builder.WithYieldAllowed(true).Build();
         }
 
@@ -459,7 +464,7 @@ namespace PhoneSwapper.Processing
 
                 case ContactOrganizationType.Custom:
                     builder.WithValue(ContactsContract.CommonDataKinds.Organization.InterfaceConsts.Type,
-                                      (int) OrganizationDataKind.Work);
+                                      (int) OrganizationDataKind.Custom);
                     builder.WithValue(ContactsContract.CommonDataKinds.Organization.InterfaceConsts.InterfaceConsts_Label,
                                             !string.IsNullOrWhiteSpace(organization.TypeName) ? organization.TypeName : "Organization");
                     break;
@@ -475,7 +480,8 @@ namespace PhoneSwapper.Processing
                                   organization.Department);
             }
 
-            builder.WithValue(ContactsContract.CommonDataKinds.Organization.InterfaceConsts.InterfaceConsts_Label, "Work");
+            if (organization.OrganizationType != ContactOrganizationType.Custom)
+                builder.WithValue(ContactsContract.CommonDataKinds.Organization.InterfaceConsts.InterfaceConsts_Label, "Work");
 
             return builder.WithYieldAllowed(true).Build();
         }

@@ -46,19 +46,24 @@ namespace PhoneSwapper.Processing
             var tempFile = System.IO.Path.GetTempFileName();
             var tempFile2 = System.IO.Path.GetTempFileName();
             System.Diagnostics.Debug.Assert(tempFile != tempFile2);
-            Sphere10.Framework.XmlProvider.WriteToFile(tempFile, item, System.IO.FileMode.Create);
-            Tools.FileSystem.CompressFile(tempFile, tempFile2, GetFilePassword());
-
             ParseFile parseFile;
-			using (var stream = new System.IO.FileStream(tempFile2, System.IO.FileMode.Open))
+            try
             {
-                parseFile = new ParseFile(GenerateServerFilename(item.ItemType), stream);
-                await parseFile.SaveAsync();
-            }
+                Sphere10.Framework.XmlProvider.WriteToFile(tempFile, item, System.IO.FileMode.Create);
+                Tools.FileSystem.CompressFile(tempFile, tempFile2, GetFilePassword());
 
-            // Delete local file after successfully saving to server
-            System.IO.File.Delete(tempFile);
-            System.IO.File.Delete(tempFile2);
+                using (var stream = new System.IO.FileStream(tempFile2, System.IO.FileMode.Open))
+                {
+                    parseFile = new ParseFile(GenerateServerFilename(item.ItemType), stream);
+                    await parseFile.SaveAsync();
+                }
+            }
+            finally
+            {
+                // Delete local files whether or not the save to the server succeeded
+                System.IO.File.Delete(tempFile);
+                System.IO.File.Delete(tempFile2);
+            }
 
             var parseItem = new ParseObject("SyncronizationItemDescription");
             parseItem["ItemType"] = (int)item.ItemType;
@@ -73,12 +78,13 @@ namespace PhoneSwapper.Processing
             ValidateUserLoggedOn();
 
             var tempFile = System.IO.Path.GetTempFileName();
-            var parseFileStream = await new System.Net.Http.HttpClient().GetStreamAsync(item.FileUrl);
-            await System.Threading.Tasks.Task.Run(() => Tools.Streams.WriteStreamToFile(parseFileStream, tempFile, System.IO.FileMode.Create));
             var tempFile2 = System.IO.Path.GetTempFileName();
 
             try
             {
+                using (var httpClient = new System.Net.Http.HttpClient())
+                using (var parseFileStream = await httpClient.GetStreamAsync(item.FileUrl))
+                    await System.Threading.Tasks.Task.Run(() => Tools.Streams.WriteStreamToFile(parseFileStream, tempFile, System.IO.FileMode.Create));
 				await System.Threading.Tasks.Task.Run(() => Tools.FileSystem.DecompressFile(tempFile, tempFile2, item.FileUrl.ToString().EndsWith("unencrypted") ? null : GetFilePassword()));
                 switch (item.ItemType)
                 {

@@ -9,7 +9,7 @@ namespace PhoneSwapper.Processing {
     public static class IAddressBookDataSourceExtensions {
 
         public static string FormatDateTimeString(this IAddressBookDataSource addressBookDataSource, DateTime dateTime) {
-            return string.Format("{0: yyyy-MM-dd hh:mm:ss.fff}", new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second, DateTimeKind.Unspecified)); ;
+            return string.Format("{0: yyyy-MM-dd HH:mm:ss.fff}", new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second, DateTimeKind.Unspecified)); ;
         }
 
         public static string FormatDateString(this IAddressBookDataSource addressBookDataSource, DateTime dateTime) {
@@ -24,10 +24,14 @@ namespace PhoneSwapper.Processing {
 			}
 
             if (!String.IsNullOrEmpty(middleName)) {
+                if (sb.Length > 0)
+                    sb.Append(' ');
                 sb.Append(middleName);
             }
 
             if (!String.IsNullOrEmpty(lastName)) {
+                if (sb.Length > 0)
+                    sb.Append(' ');
                 sb.Append(lastName);
             }
 

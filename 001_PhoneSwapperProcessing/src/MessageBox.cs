@@ -33,8 +33,9 @@ namespace PhoneSwapper.Processing
         }
 
         /// <summary>
-        /// Completes only after a button handler sets the signal; with MessageBoxButton.None no
-        /// handler sets it, so the returned task never completes.
+        /// Completes after a button handler sets the signal, or with None when a dialog with buttons
+        /// is cancelled; with MessageBoxButton.None nothing sets it, so the returned task never
+        /// completes.
         /// </summary>
         public static async Task<MessageBoxResult> Show(
             Context context,
@@ -101,12 +102,33 @@ namespace PhoneSwapper.Processing
                     });
                     break;
 
+                case MessageBoxButton.YesNoCancel:
+                    builder.SetPositiveButton(MessageBoxButtonText.Yes.ToString(), (sender, e) =>
+                    {
+                        result = MessageBoxResult.Yes;
+                        signal.Set();
+                    });
+                    builder.SetNegativeButton(MessageBoxButtonText.No.ToString(), (sender, e) =>
+                    {
+                        result = MessageBoxResult.No;
+                        signal.Set();
+                    });
+                    builder.SetNeutralButton(MessageBoxButtonText.Cancel.ToString(), (sender, e) =>
+                    {
+                        result = MessageBoxResult.Cancel;
+                        signal.Set();
+                    });
+                    break;
+
                 case MessageBoxButton.None:
                     builder.SetCancelable(true);
                     builder.SetOnCancelListener(new PermanentDialogBackListener(context));
                     break;
             }
-            builder.Show();
+            var dialog = builder.Show();
+            // The back key or a tap outside closes a dialog with buttons without a choice.
+            if (buttonType != MessageBoxButton.None)
+                dialog.CancelEvent += (sender, e) => signal.Set();
             
             // The blocking wait runs on a pool thread so the UI thread stays free to draw the
             // dialog and deliver the click.

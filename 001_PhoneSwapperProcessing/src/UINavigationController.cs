@@ -40,19 +40,19 @@ namespace PhoneSwapper.Processing
             get { return _navigationStack; }
         }
 
-        public void PushActivity(Type activityType, AnimationType animation = AnimationType.Forward)
+        public void PushActivity(Type activityType, AnimationType animation = AnimationType.Forward, bool clearTask = false)
         {
             // The check runs before the push, so a rejected type never enters the stack.
             if (!typeof(ActivityEx).IsAssignableFrom(activityType))
                 throw new Exception("UINavigationController only works with ActivityEx derived Activities");
             _navigationStack.Push(activityType);
-            ShowActivity(activityType, animation, true);
+            ShowActivity(activityType, animation, true, clearTask);
         }
 
         public void ClearAllThenPushActivity(Type activityType, AnimationType animation = AnimationType.Forward)
         {
             _navigationStack.Clear();
-            PushActivity(activityType, animation);
+            PushActivity(activityType, animation, true);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace PhoneSwapper.Processing
             ShowActivity(_navigationStack.Peek(), animation, false);
         }
 
-        private void ShowActivity(Type activityType, AnimationType animation, bool forPush)
+        private void ShowActivity(Type activityType, AnimationType animation, bool forPush, bool clearTask = false)
         {
             // Uses the application context when no activity is current, which is why NewTask is
             // added below in that case.
@@ -98,6 +98,8 @@ namespace PhoneSwapper.Processing
                 : ActivityFlags.ClearTop; // bring the existing activity back to the top
             if (_applicationEx.CurrentActivity == null)
                 flags |= ActivityFlags.NewTask; // must set if the hosting activity is not tied to the application context
+            if (clearTask)
+                flags |= ActivityFlags.NewTask | ActivityFlags.ClearTask; // the platform's screens close too, as the stack was cleared
             intent.SetFlags(flags);
             startContext.StartActivity(intent);
 

@@ -39,20 +39,27 @@ namespace PhoneSwapper.UserInterface {
 				return;
 			}
 
-			View.ShowHUD("Searching", string.Empty);
-			// AvailableItems is filled only here, and DownloadButtonPressed relies on that.
-			AvailableItems = (await SyncronizationManager.GetAvailableSyncronizationItems()).ToArray();
-			if (AvailableItems.Any(item => item.ItemType == SyncronizationItemType.AddressBook))
-				View.DownloadButtonVisible = true;
-			View.HideHUD();
+			try {
+				View.ShowHUD("Searching", string.Empty);
+				// AvailableItems is filled only here, and DownloadButtonPressed relies on that.
+				AvailableItems = (await SyncronizationManager.GetAvailableSyncronizationItems()).ToArray();
+				if (AvailableItems.Any(item => item.ItemType == SyncronizationItemType.AddressBook))
+					View.DownloadButtonVisible = true;
+				View.HideHUD();
+			}
+			catch (System.Exception ex) {
+				View.HideHUD();
+				SystemLog.Exception(ex);
+				ScreenNavigator.ShowError("Something went wrong", ex.ToDisplayString());
+			}
 		}
 
 		async void DownloadButtonPressed(IPlatformImplementation arg) {
 			try {
 				View.ShowHUD("Downloading", "contacting server");
-				// Takes the first available item whatever its type, and throws if there are none.
+				// Takes the first available address book, and throws if there is none.
 				// The catch block turns that into an error message.
-				var chosenItem = AvailableItems.First();
+				var chosenItem = AvailableItems.First(availableItem => availableItem.ItemType == SyncronizationItemType.AddressBook);
 				View.ChangeHUDText("Downloading", "downloading address book");
 				var item = await SyncronizationManager.DownloadSyncronizationItem(chosenItem);
 				View.ChangeHUDText("Downloading", "merging address book");
@@ -60,6 +67,7 @@ namespace PhoneSwapper.UserInterface {
 				View.HideHUD();
 			}
 			catch (System.Exception ex) {
+				View.HideHUD();
 				SystemLog.Exception(ex);
 				ScreenNavigator.ShowError("Something went wrong", ex.ToDisplayString());
 			}
@@ -74,6 +82,7 @@ namespace PhoneSwapper.UserInterface {
 				View.HideHUD();
 			}
 			catch (System.Exception ex) {
+				View.HideHUD();
 				SystemLog.Exception(ex);
 				ScreenNavigator.ShowError("Something went wrong", ex.ToDisplayString());
 			}

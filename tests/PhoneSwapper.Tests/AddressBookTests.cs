@@ -116,16 +116,36 @@ namespace PhoneSwapper.Tests {
 
             Assert.Equal("1, 5, 12, 2, 13, 6, 3, 4, 7, 0:Boat, 0:Custom", Stored(Kinds.Phone.ContentItemType));
             Assert.Equal("Home, HomeFax, Main, Mobile, Fax, Pager, Work, WorkFax, Other, Unknown:Boat, Unknown:Custom", Show(read.PhoneNumbers, p => p.Type, p => p.TypeName));
-            Assert.Equal("1, 2, 3, 4, 0", Stored(Kinds.Email.ContentItemType));
-            Assert.Equal("Home, Work, Other, Mobile, Custom", Show(read.Emails, e => e.Type, e => e.Name));
+            Assert.Equal("1, 2, 3, 4, 0:Pals", Stored(Kinds.Email.ContentItemType));
+            Assert.Equal("Home, Work, Other, Mobile, Custom:Pals", Show(read.Emails, e => e.Type, e => e.Name));
             Assert.Equal("1, 2, 3, 4, 5, 6, 7, 0:Shop, 0:Other", Stored(Kinds.Website.ContentItemType));
             Assert.Equal("HomePage, Blog, Profile, Home, Work, FTP, Other, Custom:Shop, Custom:Other", Show(read.Urls, u => u.UrlType, u => u.CustomLabel));
             Assert.Equal("3, 1, 2, 0:Wedding, 0:Other Event", Stored(Kinds.Event.ContentItemType));
             Assert.Equal("Birthday, Anniversary, Other, Custom:Wedding, Custom:Other Event", Show(read.Events, e => e.EventType, e => e.EventLabel));
-            Assert.Equal("1:Work, 2:Work, 1:Work", Stored(Kinds.Organization.ContentItemType));
-            Assert.Equal("Default:Work, Work:Work, Default:Work", Show(read.Organizations, o => o.OrganizationType, o => o.TypeName));
+            Assert.Equal("1:Work, 2:Work, 0:Club", Stored(Kinds.Organization.ContentItemType));
+            Assert.Equal("Default:Work, Work:Work, Custom:Club", Show(read.Organizations, o => o.OrganizationType, o => o.TypeName));
             Assert.Equal("1, 2, 3, 0:Cottage, 0:Other", Stored(Kinds.StructuredPostal.ContentItemType));
             Assert.Equal("Home:Home, Work:Work, Custom:Other, Custom:Cottage, Custom:Other", Show(read.Addresses, a => a.Type, a => a.Name));
+        }
+
+        [Fact]
+        public async Task AContactFoundByNameComesWithAllItsRows() {
+            await WriteAndRead(new Contact { FirstName = "Ada", LastName = "Lovelace", PhoneNumbers = new[] { new ContactPhoneNumber { Number = "555-0100" } } });
+            // Android's provider keeps a name row's display name in data1.
+            Sql("UPDATE data SET data1 = 'Ada Lovelace' WHERE mimetype = ?1", Kinds.StructuredName.ContentItemType);
+            var addressBook = new AndroidAddressBookDataSource(new Activity());
+
+            var ada = Assert.Single(addressBook.GetContactByName("Ada Lovelace"));
+            Assert.Equal("Lovelace 555-0100", ada.LastName + " " + ada.PhoneNumbers.Single().Number);
+            Assert.Empty(addressBook.GetContactByName("Charles Babbage"));
+        }
+
+        [Fact]
+        public void NamesAreSpacedAndTimesAreOnTheTwentyFourHourClock() {
+            var addressBook = new AndroidAddressBookDataSource(new Activity());
+            Assert.Equal("Ada King Lovelace", addressBook.FormatContactName("Ada", "King", "Lovelace"));
+            Assert.Equal("Ada Lovelace", addressBook.FormatContactName("Ada", null, "Lovelace"));
+            Assert.Equal(" 1815-12-10 14:30:05.000", addressBook.FormatDateTimeString(new DateTime(1815, 12, 10, 14, 30, 5)));
         }
 
         static T TypeOf<T>(string typeAndLabel) where T : struct {

@@ -139,6 +139,15 @@ namespace PhoneSwapper.Tests {
                 var answer = Phone.Run(() => MessageBox.Show(Phone.Front, MessageBoxType.Info, "Keep going?", "Question", MessageBoxButton.YesNo));
                 Phone.Press("No");
                 Assert.Equal(MessageBoxResult.No, await answer);
+
+                answer = Phone.Run(() => MessageBox.Show(Phone.Front, MessageBoxType.Info, "Keep going?", "Question", MessageBoxButton.YesNoCancel));
+                Phone.Press("Cancel");
+                Assert.Equal(MessageBoxResult.Cancel, await answer);
+
+                // Back closes a dialog with buttons without a choice.
+                answer = Phone.Run(() => MessageBox.Show(Phone.Front, MessageBoxType.Info, "Keep going?", "Question", MessageBoxButton.YesNo));
+                Phone.Back();
+                Assert.Equal(MessageBoxResult.None, await answer.WaitAsync(TimeSpan.FromSeconds(10)));
             } finally {
                 Phone.Shutdown();
             }

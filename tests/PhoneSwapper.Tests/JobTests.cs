@@ -45,6 +45,16 @@ namespace PhoneSwapper.Tests {
         }
 
         [Fact]
+        public void RestartClosesTheOpenScreens() {
+            Start();
+            Phone.Tap("AndroidSyncAddressBookButton");
+            var syncScreen = Phone.Front;
+            Phone.Run(() => ((AndroidScreenNavigator)TinyIoCContainer.Current.Resolve<IScreenNavigator>()).Restart());
+            Assert.True(Phone.WaitFor("Screen: Welcome", Limit));
+            Assert.True(syncScreen.IsDestroyed);
+        }
+
+        [Fact]
         public void HowThisWorksLoadsTheHelpAddressAndBackReturns() {
             Start();
             Phone.Tap("AndroidInfoButton");
@@ -213,6 +223,12 @@ namespace PhoneSwapper.Tests {
                 Phone.Press("Yes");
                 Assert.True(Phone.WaitFor("Dialog: Something went wrong", Limit));
                 Assert.Contains("ParseException", log.ToString());
+
+                // Welcome resumes when Back leaves Sync Contacts, and runs the initializer again.
+                Phone.Press("Ok");
+                TinyIoCContainer.Current.Register<IAppInitializer>(new FailingInitializer());
+                Phone.Back();
+                Assert.True(Phone.WaitFor("Dialog: Something's happened / The services failed to start", Limit));
             } finally {
                 Environment.SetEnvironmentVariable("PARSE_SERVER_URL", null);
                 Console.SetError(console);
@@ -240,7 +256,19 @@ namespace PhoneSwapper.Tests {
             Phone.Run(() => view.Upload(view));
             Assert.True(Phone.WaitFor(() => view.HudHidden == 3, Limit));
             Assert.Equal(2, (await sync.GetAvailableSyncronizationItems()).Count());
+
+            // Logged off, each step fails: the HUD goes and the error shows.
             ParseUser.LogOut();
+            foreach (var press in new[] { view.Refreshed, view.Download, view.Upload }) {
+                var hidden = view.HudHidden;
+                Phone.Run(() => press(view));
+                Assert.True(Phone.WaitFor(() => view.HudHidden == hidden + 1, Limit));
+            }
+            Assert.Equal(3, Phone.Dialogs.Count(dialog => dialog.Title == "Something went wrong"));
+        }
+
+        class FailingInitializer : IAppInitializer {
+            public Task Initialize() => Task.FromException(new InvalidOperationException("The services failed to start"));
         }
 
         class PrototypeView : PrototypeScreen.IPlatformImplementation {

@@ -120,11 +120,7 @@ namespace PhoneSwapper.UserInterface.Android {
     /// </summary>
     public class AcceptContactsAdapter : BaseAdapter {
         private readonly AcceptScreen.ContentDescriptor[] _data;
-        /// <summary>
-        /// Static, so every adapter instance shares the inflater taken from the most recently
-        /// constructed one.
-        /// </summary>
-        private static LayoutInflater _inflater;
+        private LayoutInflater _inflater;
         private Context _context;
 
         public AcceptContactsAdapter(Context context, AcceptScreen.ContentDescriptor[] data) {

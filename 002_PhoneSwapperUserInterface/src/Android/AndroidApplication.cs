@@ -42,7 +42,7 @@ namespace PhoneSwapper.UserInterface.Android {
         }
 		/// <summary>
 		/// Runs initialization each time the app resumes; errors are logged and shown, and a
-		/// failure while showing the error is only logged.
+		/// failure while showing the error is logged in its place.
 		/// </summary>
 		protected override async void OnApplicationResumed() {
 			IScreenNavigator navigator = null;
@@ -56,8 +56,8 @@ namespace PhoneSwapper.UserInterface.Android {
 				try {
 					if(navigator != null)
 						navigator.ShowError("Try restarting application", exception.ToDisplayString());
-				} catch {
-					SystemLog.Exception(exception);
+				} catch (Exception showError) {
+					SystemLog.Exception(showError);
 				}
 			}
 		}

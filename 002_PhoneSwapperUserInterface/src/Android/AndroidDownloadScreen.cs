@@ -134,7 +134,7 @@ namespace PhoneSwapper.UserInterface.Android {
         /// </summary>
         public int NextPressedListenerCount {
             get {
-                return NextPressed.GetInvocationList().Length;
+                return NextPressed == null ? 0 : NextPressed.GetInvocationList().Length;
             }
         }
         #endregion

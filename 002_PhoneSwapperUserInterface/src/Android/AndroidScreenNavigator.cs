@@ -22,7 +22,7 @@ namespace PhoneSwapper.UserInterface.Android {
         }
 
         public void Restart() {
-            PushActivity(typeof(AndroidStartupScreen), AnimationType.Fade, false);
+            PushActivity(typeof(AndroidStartupScreen), AnimationType.Fade, true);
         }
 
         public void PushWelcomeScreen() {

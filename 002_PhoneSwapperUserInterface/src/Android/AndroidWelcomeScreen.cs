@@ -51,14 +51,20 @@ namespace PhoneSwapper.UserInterface.Android {
 
         /// <summary>
         /// Initialization runs on every resume, not just the first, and is awaited after the base
-        /// call so the base resume work finishes first.
+        /// call so the base resume work finishes first. A failure is logged and shown as an error.
         /// </summary>
         protected override async void OnResume() {
-            // Required for IAB
-            base.OnResume();
+            try {
+                // Required for IAB
+                base.OnResume();
 
-            // Initialize App with all services
-            await TinyIoCContainer.Current.Resolve<IAppInitializer>().Initialize();
+                // Initialize App with all services
+                await TinyIoCContainer.Current.Resolve<IAppInitializer>().Initialize();
+            } catch (Exception ex) {
+                SystemLog.Exception(ex);
+                TinyIoCContainer.Current.Resolve<IScreenNavigator>().ShowError("Something's happened",
+                                                                               ex.ToDisplayString());
+            }
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace Android.App {
         }
 
         internal View Content { get; private set; }
+        public bool IsDestroyed => Destroyed;
 
         protected virtual void OnCreate(Bundle savedInstanceState) {
         }

@@ -108,9 +108,11 @@ namespace Android.App {
 
         internal static void Start(Intent intent) {
             Activity previous, existing = null;
-            List<Activity> above = null;
+            List<Activity> above = null, cleared = null;
             lock (Sync) {
                 previous = Top;
+                if (intent.Flags.HasFlag(ActivityFlags.ClearTask))
+                    cleared = Enumerable.Reverse(Stack).ToList();
                 if (intent.Flags.HasFlag(ActivityFlags.ClearTop))
                     existing = Stack.LastOrDefault(a => a.GetType() == intent.ComponentType);
                 if (existing != null) {
@@ -134,6 +136,8 @@ namespace Android.App {
             lock (Sync) Stack.Add(activity);
             activity.PerformCreate();
             Resume(activity);
+            // ClearTask: the screens that were there close once the new one shows.
+            cleared?.ForEach(Finish);
             if (previous != null && previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
                 Finish(previous);
             RaiseChanged();

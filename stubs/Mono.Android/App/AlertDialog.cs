@@ -13,7 +13,7 @@ namespace Android.App {
 
         public string Message { get; private set; }
 
-        // Positive first, then negative.
+        // Positive first, then negative, then neutral.
         public IReadOnlyList<string> ButtonLabels => _buttons.OrderByDescending(b => b.Which).Select(b => b.Label).ToList();
 
         public void SetMessage(string message) {
@@ -70,6 +70,11 @@ namespace Android.App {
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) {
                 _dialog.SetButton(text, -2, handler);
+                return this;
+            }
+
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) {
+                _dialog.SetButton(text, -3, handler);
                 return this;
             }
 

@@ -1,4 +1,5 @@
 // Stand-in for Mono.Android's Android.App.Dialog: a window over the activity that shows it, until dismissed or cancelled.
+using System;
 using Android.Content;
 
 namespace Android.App {
@@ -25,6 +26,8 @@ namespace Android.App {
             Cancelable = cancelable;
         }
 
+        public event EventHandler CancelEvent;
+
         public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) {
             _cancelListener = listener;
         }
@@ -43,6 +46,7 @@ namespace Android.App {
             _cancelled = true;
             Dismiss();
             _cancelListener?.OnCancel(this);
+            CancelEvent?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -1,9 +1,10 @@
-// Stand-in for Mono.Android's Android.Content.Intent: which screen to open, and how (ClearTop, NewTask).
+// Stand-in for Mono.Android's Android.Content.Intent: which screen to open, and how (ClearTop, ClearTask, NewTask).
 using System;
 
 namespace Android.Content {
     [Flags]
     public enum ActivityFlags {
+        ClearTask = 0x00008000,
         ClearTop = 0x04000000,
         NewTask = 0x10000000
     }
