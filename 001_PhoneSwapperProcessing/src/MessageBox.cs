@@ -90,6 +90,7 @@ namespace PhoneSwapper.Processing
                     break;
 
                 case MessageBoxButton.YesNo:
+                case MessageBoxButton.YesNoCancel:
                     builder.SetPositiveButton(MessageBoxButtonText.Yes.ToString(), yesNoHandlerYes = (sender, e) =>
                     {
                         result = MessageBoxResult.Yes;
@@ -100,24 +101,12 @@ namespace PhoneSwapper.Processing
                         result = MessageBoxResult.No;
                         signal.Set();
                     });
-                    break;
-
-                case MessageBoxButton.YesNoCancel:
-                    builder.SetPositiveButton(MessageBoxButtonText.Yes.ToString(), (sender, e) =>
-                    {
-                        result = MessageBoxResult.Yes;
-                        signal.Set();
-                    });
-                    builder.SetNegativeButton(MessageBoxButtonText.No.ToString(), (sender, e) =>
-                    {
-                        result = MessageBoxResult.No;
-                        signal.Set();
-                    });
-                    builder.SetNeutralButton(MessageBoxButtonText.Cancel.ToString(), (sender, e) =>
-                    {
-                        result = MessageBoxResult.Cancel;
-                        signal.Set();
-                    });
+                    if (buttonType == MessageBoxButton.YesNoCancel)
+                        builder.SetNeutralButton(MessageBoxButtonText.Cancel.ToString(), (sender, e) =>
+                        {
+                            result = MessageBoxResult.Cancel;
+                            signal.Set();
+                        });
                     break;
 
                 case MessageBoxButton.None:
