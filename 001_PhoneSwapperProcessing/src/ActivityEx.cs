@@ -15,7 +15,7 @@ namespace PhoneSwapper.Processing
 			
 		}
 
-		protected ActivityEx(IntPtr a, global::Android.Runtime.JniHandleOwnership b) : base(a, b)
+		protected ActivityEx(IntPtr javaReference, global::Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 			
 		}

@@ -19,8 +19,8 @@ namespace PhoneSwapper.UserInterface.Android {
         public AndroidHowThisWorksScreen() {
         }
 
-        public AndroidHowThisWorksScreen(IntPtr a, JniHandleOwnership b)
-            : base(a, b) {
+        public AndroidHowThisWorksScreen(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer) {
         }
 
         protected override void OnCreate(Bundle bundle) {

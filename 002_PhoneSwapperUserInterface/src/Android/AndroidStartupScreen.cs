@@ -18,8 +18,8 @@ namespace PhoneSwapper.UserInterface.Android {
 		public AndroidStartupScreen() {
 		}
 
-		public AndroidStartupScreen(IntPtr a, JniHandleOwnership b)
-			: base(a, b) {
+		public AndroidStartupScreen(IntPtr javaReference, JniHandleOwnership transfer)
+			: base(javaReference, transfer) {
 		}
 
 
