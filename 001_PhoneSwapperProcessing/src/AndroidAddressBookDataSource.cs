@@ -411,7 +411,7 @@ namespace PhoneSwapper.Processing
                     .WithValue(ContactsContract.Data.InterfaceConsts.Mimetype, ContactsContract.CommonDataKinds.StructuredPostal.ContentItemType);
 
             var kind = ToAndroidAddressKind(address);
-            builder = builder.WithValue(ContactsContract.CommonDataKinds.StructuredPostal.InterfaceConsts.Type, (int)ToAndroidAddressKind(address));
+            builder = builder.WithValue(ContactsContract.CommonDataKinds.StructuredPostal.InterfaceConsts.Type, (int)kind);
 
             // A custom address gets a label: the contact's own Name when present, otherwise
             // "Other".
@@ -583,27 +583,11 @@ namespace PhoneSwapper.Processing
                 var mimetypeIndex = cursor.GetColumnIndex(ContactsContract.Data.InterfaceConsts.Mimetype);
                 var mimetype = cursor.GetString(mimetypeIndex);
 
-				// Maps each data-row MIME type to a case number for the switch below. IM (6) and
-				// relation (8) rows are recognised but have no case, so they are skipped, as are
-				// rows of any unlisted type.
-				var type = new Dictionary<string, int>(10) {
-					{ ContactsContract.CommonDataKinds.StructuredName.ContentItemType, 0 },
-				    { ContactsContract.CommonDataKinds.Phone.ContentItemType, 1 },
-				    { ContactsContract.CommonDataKinds.Email.ContentItemType, 2 },
-				    { ContactsContract.CommonDataKinds.Note.ContentItemType, 3 },
-				    { ContactsContract.CommonDataKinds.Organization.ContentItemType, 4 },
-				    { ContactsContract.CommonDataKinds.StructuredPostal.ContentItemType, 5 },
-				    { ContactsContract.CommonDataKinds.Im.ContentItemType, 6 },
-				    { ContactsContract.CommonDataKinds.Website.ContentItemType, 7 },
-				    { ContactsContract.CommonDataKinds.Relation.ContentItemType , 8},
-				    { ContactsContract.CommonDataKinds.Event.ContentItemType, 9 }
-				};
-				int x;
-				if (mimetype != null && type.TryGetValue(mimetype, out x)) {
+				// IM and relation rows have no case, so they are skipped, as are rows of any unlisted
+				// type.
+				switch (mimetype) {
 
-					switch (x) {
-
-					case 0:
+					case ContactsContract.CommonDataKinds.StructuredName.ContentItemType:
 						// structured name
 						contact.Prefix = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredName.Prefix));
 						contact.FirstName = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredName.GivenName));
@@ -612,7 +596,7 @@ namespace PhoneSwapper.Processing
 						contact.Suffix = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredName.Suffix));
 						break;
 
-					case 1:
+					case ContactsContract.CommonDataKinds.Phone.ContentItemType:
 						// phone
 						var phone = FromAndroidPhone(cursor);
 						// ConcatArrays appends, so a contact with several phone rows keeps them
@@ -621,40 +605,39 @@ namespace PhoneSwapper.Processing
 						contact.PhoneNumbers = contact.PhoneNumbers.ConcatArrays(phone);
 						break;
 
-					case 2:
+					case ContactsContract.CommonDataKinds.Email.ContentItemType:
 						// email
 						var email = FromAndroidEmail(cursor);
 						contact.Emails = contact.Emails.ConcatArrays(email);
 						break;
 
-					case 3:
+					case ContactsContract.CommonDataKinds.Note.ContentItemType:
 						// notes
 						contact.Notes = FromAndroidNotes(cursor);
 						break;
 
-					case 4:
+					case ContactsContract.CommonDataKinds.Organization.ContentItemType:
 						// organizations
 						var org = FromAndroidOrganization(cursor);
 						contact.Organizations = contact.Organizations.ConcatArrays(org);
 						break;
 
-					case 5:
+					case ContactsContract.CommonDataKinds.StructuredPostal.ContentItemType:
 						// address
 						var addresses = FromAndroidAddress(cursor);
 						contact.Addresses = contact.Addresses.ConcatArrays(addresses);
 						break;
 
-					case 7:
+					case ContactsContract.CommonDataKinds.Website.ContentItemType:
 						// web
 						contact.Urls = contact.Urls.ConcatArrays(FromAndroidWebUrl(cursor));
 						break;
 
-					case 9:
+					case ContactsContract.CommonDataKinds.Event.ContentItemType:
 						// event
 						contact.Events = contact.Events.ConcatArrays(FromAndroidEvent(cursor));
 						break;
                 }
-			}
 
                     // Moves on for every row, including skipped kinds, so the row count and the
                     // cursor position stay in step.

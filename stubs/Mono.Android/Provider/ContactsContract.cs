@@ -118,10 +118,6 @@ namespace Android.Provider {
                 }
             }
 
-            public static class Im {
-                public const string ContentItemType = "vnd.android.cursor.item/im";
-            }
-
             public static class Website {
                 public const string ContentItemType = "vnd.android.cursor.item/website";
                 public const string Url = "data1";
@@ -131,10 +127,6 @@ namespace Android.Provider {
                     public const string InterfaceConsts_Label = "data3";
                     public const string RawContactId = "raw_contact_id";
                 }
-            }
-
-            public static class Relation {
-                public const string ContentItemType = "vnd.android.cursor.item/relation";
             }
 
             public static class Event {
