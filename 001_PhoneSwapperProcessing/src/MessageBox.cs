@@ -45,13 +45,6 @@ namespace PhoneSwapper.Processing
             MessageBoxButton buttonType
             )
         {
-            EventHandler<DialogClickEventArgs> okHandler = null;
-            EventHandler<DialogClickEventArgs> okCancelHandlerOk = null;
-            EventHandler<DialogClickEventArgs> okCancelHandlerCancel = null;
-            EventHandler<DialogClickEventArgs> yesNoHandlerYes = null;
-            EventHandler<DialogClickEventArgs> yesNoHandlerNo = null;
-
-
             // Each button handler writes the result first and sets the signal second, so the
             // waiting code never reads a stale result.
             var signal = new ManualResetEventSlim();
@@ -69,7 +62,7 @@ namespace PhoneSwapper.Processing
             switch (buttonType)
             {
                 case MessageBoxButton.OK:
-                    builder.SetPositiveButton(MessageBoxButtonText.Ok.ToString(), okHandler = (sender, e) =>
+                    builder.SetPositiveButton(MessageBoxButtonText.Ok.ToString(), (sender, e) =>
                     {
                         result = MessageBoxResult.OK;
                         signal.Set();
@@ -77,12 +70,12 @@ namespace PhoneSwapper.Processing
                     break;
 
                 case MessageBoxButton.OKCancel:
-                    builder.SetPositiveButton(MessageBoxButtonText.Ok.ToString(), okCancelHandlerOk = (sender, e) =>
+                    builder.SetPositiveButton(MessageBoxButtonText.Ok.ToString(), (sender, e) =>
                     {
                         result = MessageBoxResult.OK;
                         signal.Set();
                     });
-                    builder.SetNegativeButton(MessageBoxButtonText.Cancel.ToString(), okCancelHandlerCancel = (sender, e) =>
+                    builder.SetNegativeButton(MessageBoxButtonText.Cancel.ToString(), (sender, e) =>
                     {
                         result = MessageBoxResult.Cancel;
                         signal.Set();
@@ -91,12 +84,12 @@ namespace PhoneSwapper.Processing
 
                 case MessageBoxButton.YesNo:
                 case MessageBoxButton.YesNoCancel:
-                    builder.SetPositiveButton(MessageBoxButtonText.Yes.ToString(), yesNoHandlerYes = (sender, e) =>
+                    builder.SetPositiveButton(MessageBoxButtonText.Yes.ToString(), (sender, e) =>
                     {
                         result = MessageBoxResult.Yes;
                         signal.Set();
                     });
-                    builder.SetNegativeButton(MessageBoxButtonText.No.ToString(), yesNoHandlerNo = (sender, e) =>
+                    builder.SetNegativeButton(MessageBoxButtonText.No.ToString(), (sender, e) =>
                     {
                         result = MessageBoxResult.No;
                         signal.Set();
