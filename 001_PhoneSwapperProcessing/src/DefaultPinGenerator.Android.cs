@@ -15,7 +15,7 @@ namespace PhoneSwapper.Processing {
 
 		protected string GeneratePIN(int pinLength) {
 			if (pinLength < 1)
-				throw new ArgumentOutOfRangeException("pinSize");
+				throw new ArgumentOutOfRangeException("pinLength");
 			using (var rng = RandomNumberGenerator.Create()) {
 				var randomBytes = new byte[pinLength];
 				rng.GetBytes(randomBytes);

@@ -126,7 +126,7 @@ namespace PhoneSwapper.UserInterface.Android {
         public AcceptContactsAdapter(Context context, AcceptScreen.ContentDescriptor[] data) {
             _context = context;
             _data = data;
-            _inflater = (LayoutInflater)context.GetSystemService("layout_inflater");
+            _inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
         }
 
         public override int Count {
@@ -149,10 +149,10 @@ namespace PhoneSwapper.UserInterface.Android {
             if (view == null) {
                 view = _inflater.Inflate(Resource.Layout.AcceptScreen_ContactView, null);
             }
-            var text1 = view.FindViewById<TextView>(Resource.Id.AcceptScreen_ContactView_Title);
-            text1.Text = _data[position].Title;
-            var text2 = view.FindViewById<TextView>(Resource.Id.AcceptScreen_ContactView_Description);
-            text2.Text = _data[position].Description;
+            var titleView = view.FindViewById<TextView>(Resource.Id.AcceptScreen_ContactView_Title);
+            titleView.Text = _data[position].Title;
+            var descriptionView = view.FindViewById<TextView>(Resource.Id.AcceptScreen_ContactView_Description);
+            descriptionView.Text = _data[position].Description;
 
             return view;
         }
