@@ -49,7 +49,7 @@ namespace PhoneSwapper.Processing
             ParseFile parseFile;
             try
             {
-                Sphere10.Framework.XmlProvider.WriteToFile(tempFile, item, System.IO.FileMode.Create);
+                XmlProvider.WriteToFile(tempFile, item, System.IO.FileMode.Create);
                 Tools.FileSystem.CompressFile(tempFile, tempFile2, GetFilePassword());
 
                 using (var stream = new System.IO.FileStream(tempFile2, System.IO.FileMode.Open))
@@ -84,12 +84,12 @@ namespace PhoneSwapper.Processing
             {
                 using (var httpClient = new System.Net.Http.HttpClient())
                 using (var parseFileStream = await httpClient.GetStreamAsync(item.FileUrl))
-                    await System.Threading.Tasks.Task.Run(() => Tools.Streams.WriteStreamToFile(parseFileStream, tempFile, System.IO.FileMode.Create));
-				await System.Threading.Tasks.Task.Run(() => Tools.FileSystem.DecompressFile(tempFile, tempFile2, item.FileUrl.ToString().EndsWith("unencrypted") ? null : GetFilePassword()));
+                    await Task.Run(() => Tools.Streams.WriteStreamToFile(parseFileStream, tempFile, System.IO.FileMode.Create));
+				await Task.Run(() => Tools.FileSystem.DecompressFile(tempFile, tempFile2, item.FileUrl.ToString().EndsWith("unencrypted") ? null : GetFilePassword()));
                 switch (item.ItemType)
                 {
                     case SyncronizationItemType.AddressBook:
-				        return await System.Threading.Tasks.Task.Run (() => Sphere10.Framework.XmlProvider.ReadFromFile<AddressBook> (tempFile2));
+				        return await Task.Run (() => XmlProvider.ReadFromFile<AddressBook> (tempFile2));
                     default:
                         throw new NotImplementedException("{09EE74DE-DC29-4963-8496-2892392CAC3D}");
                 }

@@ -46,7 +46,7 @@ namespace PhoneSwapper.Processing {
 
                 var errorMessage = "Your PIN is incorrect. If you have misplaced your PIN, reupload your data and a new PIN will be issued to you";
 
-                switch ((ParseException.ErrorCode)pe.Code) {
+                switch (pe.Code) {
                     case ParseException.ErrorCode.InternalServerError:
                         errorMessage = "An internal error has occured. If this error continues, please contact support at helpdesk.example";
                         break;

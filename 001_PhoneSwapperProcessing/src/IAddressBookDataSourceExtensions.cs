@@ -9,11 +9,11 @@ namespace PhoneSwapper.Processing {
     public static class IAddressBookDataSourceExtensions {
 
         public static string FormatDateTimeString(this IAddressBookDataSource addressBookDataSource, DateTime dateTime) {
-            return string.Format("{0: yyyy-MM-dd HH:mm:ss.fff}", new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second, DateTimeKind.Unspecified)); ;
+            return string.Format("{0: yyyy-MM-dd HH:mm:ss.fff}", new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second, DateTimeKind.Unspecified));
         }
 
         public static string FormatDateString(this IAddressBookDataSource addressBookDataSource, DateTime dateTime) {
-           return string.Format("{0: yyyy-MM-dd}", new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second, DateTimeKind.Unspecified)); ;
+           return string.Format("{0: yyyy-MM-dd}", new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second, DateTimeKind.Unspecified));
         }
 
         public static string FormatContactName(this IAddressBookDataSource addressBookDataSource, string firstName, string middleName, string lastName) {	
